@@ -51,9 +51,9 @@ public class EvolutionStar : MonoBehaviour {
         spriteRenderer.sortingOrder = 0;
 
         for(int i = 0 ; i < collisionList.Count ; ++i){
-            // Only a same-level partner below combineStarVariarity merges. The first match wins,
-            // and the break keeps it to one merge per drop.
-            if(collisionList[i] != null && collisionList[i].level == this.level && level < PlayerData.combineStarVariarity){
+            // Only a same-level partner merges, and only while a next tier exists. The first match
+            // wins, and the break keeps it to one merge per drop.
+            if(collisionList[i] != null && collisionList[i].level == this.level && level + 1 < PlayerData.combineStarVariarity){
                 int evoDegree = 1;      // combine star will grow or not, use Probability
                 if(level + 2 <= PlayerData.StarHighestTier && PlayerData.Lvl_DoubleEvolution > 0
                 && UnityEngine.Random.Range(0f,1f) < 1f / PlayerData.se_DoubleEvolution)

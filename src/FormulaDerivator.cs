@@ -1,5 +1,3 @@
-using FlappyClicker;
-
 /// <summary>
 /// Static formulas for upgrade caps, costs, unlock step levels, skill values and healing points;
 /// results are written into PlayerData.

@@ -49,7 +49,7 @@ public class Menu_Enhance : BottomMenu
         switch (type)
         {
             case StarEnhanceCategory.TouchPerOneStar:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "스텝의 별 창조력";
                     elements[(int)type].txt_Explain.text = "별 1개 창조에 필요한 탭수";
@@ -78,7 +78,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.MaxStarInWalking:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "별 창조 최대치";
                     elements[(int)type].txt_Explain.text = "최대수";
@@ -105,7 +105,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.MaxStarInEvolution:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "행성 최대치";
                     elements[(int)type].txt_Explain.text = "최대수";
@@ -132,7 +132,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.AutoCreate:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "자동 창조";
                     elements[(int)type].txt_Explain.text = "일정 시간마다 별을 자동으로 창조";
@@ -154,7 +154,7 @@ public class Menu_Enhance : BottomMenu
                 {
                     elements[(int)type].txt_Level.text = "Lv." + PlayerData.Lvl_AutoCreate;
 
-                    if (PlayerData.Language == Language.kor)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[(int)type].txt_Amount.text = PlayerData.se_AutoCreate + "초";
                     else
                         elements[(int)type].txt_Amount.text = PlayerData.se_AutoCreate + " sec";
@@ -163,7 +163,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.HighSpeedCreate:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "고속 창조";
                     elements[(int)type].txt_Explain.text = "일정 확률로 해금된 행성중 하나를 창조";
@@ -191,7 +191,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.DoubleEvolution:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "2단계 진화";
                     elements[(int)type].txt_Explain.text = "확률";
@@ -218,7 +218,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.TripleEvolution:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "3단계 진화";
                     elements[(int)type].txt_Explain.text = "확률";
@@ -245,7 +245,7 @@ public class Menu_Enhance : BottomMenu
                 break;
 
             case StarEnhanceCategory.JewelDreamFrag:
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[(int)type].txt_Name.text = "스페셜 스타";
                     elements[(int)type].txt_Explain.text = "일정 확률로 보석을 가진 별을 창조";
@@ -282,7 +282,7 @@ public class Menu_Enhance : BottomMenu
 
         if (curLevel == 1)
         {
-            if (PlayerData.Language == Language.kor)
+            if (PlayerData.Language == LanguageType.Korean)
                 elements[(int)type].txt_LevelUp.text = "사용하기";
             else
                 elements[(int)type].txt_LevelUp.text = "Unlock";
@@ -291,7 +291,7 @@ public class Menu_Enhance : BottomMenu
         }
         else
         {
-            if (PlayerData.Language == Language.kor)
+            if (PlayerData.Language == LanguageType.Korean)
                 elements[(int)type].txt_LevelUp.text = "레벨 업";
             else
                 elements[(int)type].txt_LevelUp.text = "Level Up";
@@ -312,7 +312,7 @@ public class Menu_Enhance : BottomMenu
             // Shows the required step level on a new line; the locker object is left as it was.
             case LevelUpCondition.ConditionNotSatisfied:
 
-                if (PlayerData.Language == Language.kor)
+                if (PlayerData.Language == LanguageType.Korean)
                     elements[(int)type].txt_Condition.text = "\n스텝 Lv." + PlayerData.se_NeedLevel[(int)type];
                 else
                     elements[(int)type].txt_Condition.text = "\nStep Lv." + PlayerData.se_NeedLevel[(int)type];

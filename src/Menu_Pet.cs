@@ -56,7 +56,7 @@ public class Menu_Pet : BottomMenu {
 
 			elements [index].txt_Level.text = "Lv." + PlayerData.GetPetLevel (index);
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				elements [index].txt_Explain.text = PlayerData.pet_HpPerSecond [index].ToString () + " / 초";
 			} else {
 				elements [index].txt_Explain.text = PlayerData.pet_HpPerSecond [index].ToString () + " / sec";
@@ -78,7 +78,7 @@ public class Menu_Pet : BottomMenu {
 			elements [index].txt_Explain.text = string.Empty;
 
 			if (PlayerData.Lvl_Step < PlayerData.petUnlockLevel [index]) {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					elements [index].txt_Condition.text = "스텝 Lv" + PlayerData.petUnlockLevel [index];
 				} else {
 					elements [index].txt_Condition.text = "Step Lv" + PlayerData.petUnlockLevel [index];
@@ -88,7 +88,7 @@ public class Menu_Pet : BottomMenu {
 				elements [index].ConditionSetActive (false);
 			}
 			elements [index].heart.SetActive (false);
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				elements [index].txt_LevelUp.text = "탄생";
 			} else {
 				elements [index].txt_LevelUp.text = "Birth";

@@ -66,7 +66,7 @@ public class Menu_Star : BottomMenu {
 		int temp = index * 30;
 		power.Mult (temp);
 
-		if (PlayerData.Language == Language.KR) {
+		if (PlayerData.Language == LanguageType.Korean) {
 			elements [index].txt_Value.text = power.ToString () + " / " + temp.ToString () + "초";
 		} else {
 			elements [index].txt_Value.text = power.ToString () + " / " + temp.ToString () + "sec";

@@ -34,7 +34,7 @@ public class Menu_StepAndSkill : BottomMenu {
 	}
 
 	void StepElementSet(){
-		if (PlayerData.Language == Language.KR) {
+		if (PlayerData.Language == LanguageType.Korean) {
 			step.txt_Name.text = "스텝 치유력";
 			step.txt_Explain.text = PlayerData.st_HpPerStepOriginal + " / 탭";
 		} else {
@@ -58,7 +58,7 @@ public class Menu_StepAndSkill : BottomMenu {
 
 		case SkillCategory.RealStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "리얼 스텝";
 			} else {
 				skills [(int)type].txt_Name.text = "Real Step";
@@ -72,7 +72,7 @@ public class Menu_StepAndSkill : BottomMenu {
 				// Clone keeps Mult from changing the shared base step value.
 				SimpleHealingPoint hp = PlayerData.st_HpPerStepOriginal.Clone ();
 				hp.Mult (PlayerData.sk_RealStepBonusRatio);
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = hp.ToString () + " / 스텝";
 				} else {
 					skills [(int)type].txt_Explain.text = hp.ToString () + " / Step";
@@ -83,7 +83,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			break;
 		case SkillCategory.RunningStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "런닝 스텝";
 
 			} else {
@@ -95,7 +95,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			} else {
 				SimpleHealingPoint hp = PlayerData.st_HpPerStepOriginal.Clone ();
 				hp.Mult (PlayerData.sk_RunningStepBonusRatio);
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = hp.ToString () + " / 하트";
 				} else {
 					skills [(int)type].txt_Explain.text = hp.ToString () + " / Heart";
@@ -106,7 +106,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			break;
 		case SkillCategory.SpinStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "스핀 스텝";
 			} else {
 				skills [(int)type].txt_Name.text = "Spin Step";
@@ -115,7 +115,7 @@ public class Menu_StepAndSkill : BottomMenu {
 				skills[(int)type].txt_Explain.text = string.Empty;
 				skills [(int)type].txt_Level.text = string.Empty;
 			} else {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_SpinStepDuration + "초간 스핀당 탭 치유력의 " + PlayerData.sk_SpinStepRatio + "배\n(재사용 시간 " + PlayerData.sk_SpinStepCoolTime + "초)";
 				} else {
 					skills [(int)type].txt_Explain.text =  PlayerData.sk_SpinStepRatio + " times power per spin for " + PlayerData.sk_SpinStepDuration + " sec (" + PlayerData.sk_SpinStepCoolTime + " sec cooldown)";
@@ -126,7 +126,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			break;
 		case SkillCategory.FeverStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "피버 스텝";
 			} else {
 				skills [(int)type].txt_Name.text = "Fever Step";
@@ -135,7 +135,7 @@ public class Menu_StepAndSkill : BottomMenu {
 				skills[(int)type].txt_Explain.text = string.Empty;
 				skills [(int)type].txt_Level.text = string.Empty;
 			} else {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_FeverNeedTouch + "탭 달성시\n" + PlayerData.sk_FeverDuration + "분간 탭 치유력 " + PlayerData.sk_FeverBonusRatio + "배";
 				} else {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_FeverNeedTouch + " taps\n" + PlayerData.sk_FeverBonusRatio + " times power for " + PlayerData.sk_FeverDuration + " min" ;
@@ -146,7 +146,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			break;
 		case SkillCategory.StarFlowerStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "별꽃 스텝";
 			} else {
 				skills [(int)type].txt_Name.text = "Star Flower";
@@ -155,7 +155,7 @@ public class Menu_StepAndSkill : BottomMenu {
 				skills[(int)type].txt_Explain.text = string.Empty;
 				skills [(int)type].txt_Level.text = string.Empty;
 			} else {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_StarFlowerDuration + "분간 초당 " + PlayerData.sk_StarFlowerTapAmount + "회 자동 탭\n(재사용 시간 " + PlayerData.sk_StarFlowerCooltime +"분)";
 				} else {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_StarFlowerTapAmount + " auto taps per sec for " + PlayerData.sk_StarFlowerDuration + " min (" + PlayerData.sk_StarFlowerCooltime+ " min cooldown)";
@@ -166,7 +166,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			break;
 		case SkillCategory.PowerStep:
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_Name.text = "파워 스텝";
 			} else {
 				skills [(int)type].txt_Name.text = "Power Step";
@@ -175,7 +175,7 @@ public class Menu_StepAndSkill : BottomMenu {
 				skills[(int)type].txt_Explain.text = string.Empty;
 				skills [(int)type].txt_Level.text = string.Empty;
 			} else {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Explain.text = PlayerData.sk_PowerStepDuration + "분간 탭 치유력 " + PlayerData.sk_PowerStepBonusRatio + "배\n(재사용 시간 " + PlayerData.sk_PowerStepCooltime +"분)";
 				} else {
 					skills [(int)type].txt_Explain.text =  PlayerData.sk_PowerStepBonusRatio + " times power for " + PlayerData.sk_PowerStepDuration + " min (" + PlayerData.sk_PowerStepCooltime+ " min cooldown)";
@@ -196,7 +196,7 @@ public class Menu_StepAndSkill : BottomMenu {
 
 		// Unlocking, reaching level 1, shows no cost and hides the heart icon.
 		if (nextLevel == 1) {
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_LevelUp.text = "사용하기";
 			} else {
 				skills [(int)type].txt_LevelUp.text = "Unlock";
@@ -204,7 +204,7 @@ public class Menu_StepAndSkill : BottomMenu {
 			skills [(int)type].txt_Cost.text = string.Empty;
 			skills [(int)type].heart.SetActive (false);
 		} else {
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				skills [(int)type].txt_LevelUp.text = "레벨 업\n";
 			} else {
 				skills [(int)type].txt_LevelUp.text = "Level Up\n";
@@ -225,14 +225,14 @@ public class Menu_StepAndSkill : BottomMenu {
 			// Spin Step's requirement text shows the planet count from its own level; other skills
 			// show the step level in sk_NeedLevel.
 			if (type == SkillCategory.SpinStep) {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Condition.text = "\n" + PlayerData.Lvl_SpinStep + "개 행성";
 				} else {
 					skills [(int)type].txt_Condition.text = "\n" + PlayerData.Lvl_SpinStep + " Planet";
 				}
 				skills [(int)type].ConditionSetActive (true);
 			} else {
-				if (PlayerData.Language == Language.KR) {
+				if (PlayerData.Language == LanguageType.Korean) {
 					skills [(int)type].txt_Condition.text = "\n스텝 Lv." + PlayerData.sk_NeedLevel [(int)type];
 				} else {
 					skills [(int)type].txt_Condition.text = "\nStep Lv." + PlayerData.sk_NeedLevel [(int)type];

@@ -90,7 +90,7 @@ public class Menu_Store : BottomMenu {
 				cost0.Mult (8);
 			}
 
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				elements [index].txt_Name.text = "보석 20개 교환";
 			} else {
 				elements [index].txt_Name.text = "20 Gems";
@@ -106,7 +106,7 @@ public class Menu_Store : BottomMenu {
 			}
 			break;
 		case 1:
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				elements [index].txt_Name.text = "보석 20개 받기";
 				elements [index].txt_Cost.text = "광고 시청";
 			} else {
@@ -126,7 +126,7 @@ public class Menu_Store : BottomMenu {
 			} else {
 				cost2.Mult (8);
 			}
-			if (PlayerData.Language == Language.KR) {
+			if (PlayerData.Language == LanguageType.Korean) {
 				elements [index].txt_Name.text = "치유력 " + cost2.ToString () + " 받기";
 				elements [index].txt_Cost.text = "광고 시청";
 			} else {
@@ -142,7 +142,7 @@ public class Menu_Store : BottomMenu {
 			}
 			break;
 		case 3:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 200개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 200 Gems";
@@ -151,7 +151,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 4:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 500개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 500 Gems";
@@ -160,7 +160,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 5:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 1500개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 1500 Gems";
@@ -169,7 +169,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 6:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 3500개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 3500 Gems";
@@ -178,7 +178,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 7:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 8000개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 8000 Gems";
@@ -187,7 +187,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 8:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 24000개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 24000 Gems";
@@ -196,7 +196,7 @@ public class Menu_Store : BottomMenu {
 			elements [index].ConditionSetActive (false);
 			break;
 		case 9:
-			if(PlayerData.Language == Language.KR){
+			if(PlayerData.Language == LanguageType.Korean){
 				elements [index].txt_Name.text = "보석 50000개 구매";
 			}else{
 				elements [index].txt_Name.text = "Buy 50000 Gems";

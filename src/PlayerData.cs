@@ -725,7 +725,7 @@ public class PlayerData
         // A pet's output is the per-step value at its unlock level plus its own level. Pet 0 at
         // level 3 uses HpPerStep(33).
         pet_HpPerSecond[index] = FormulaDerivator.GetHpPerStep(petUnlockLevel[index] + lvl_Pet[index]);
-        pet_CostToNextLevel[index] = FormulaDerivator.GetCost_Step(lvl_Pet[index], pet_HpPerSecond[index]);
+        pet_CostToNextLevel[index] = FormulaDerivator.GetCost_Pet(lvl_Pet[index], pet_HpPerSecond[index]);
     }
 
     public static void LoadQuestRegion()
@@ -1104,9 +1104,7 @@ public class PlayerData
         }
         for (int i = 1; i < 11; i++)
         {
-            // Unlike the menu checks above, this compares with >=, so it fires when a skin unlock
-            // level is at or above the current level.
-            if (FormulaDerivator.GetUnlockLevel_Skin(i) >= lvl_Step)
+            if (FormulaDerivator.GetUnlockLevel_Skin(i) <= lvl_Step)
             {
                 MainUISystem.instance.SubNoticeOn(0);
                 break;
@@ -1114,7 +1112,7 @@ public class PlayerData
         }
         for (int i = 0; i < 5; i++)
         {
-            if (FormulaDerivator.GetUnlockLevel_Gift(i) >= lvl_Step)
+            if (FormulaDerivator.GetUnlockLevel_Gift(i) <= lvl_Step)
             {
 
                 MainUISystem.instance.SubNoticeOn(1);

@@ -104,13 +104,13 @@ public class PopUp_Gift : HidablePanel
                 {
                     elements[index].ConditionSetActive(true);
                     elements[index].go_Lock.SetActive(true);
-                    if (PlayerData.Language == LanguageType.KOR)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[index].txt_Time.text = "\n스텝 Lv50";
                     else elements[index].txt_Time.text = "\nStep Lv50";
                 }
                 elements[index].txt_Reward.text = "Free";
                 
-                if(PlayerData.Language == LanguageType.KOR)
+                if(PlayerData.Language == LanguageType.Korean)
                     elements[index].txt_Name.text = "보석 10개";
                 else elements[index].txt_Name.text = "10 Gems";
                 break;
@@ -125,11 +125,11 @@ public class PopUp_Gift : HidablePanel
                 {
                     elements[index].ConditionSetActive(true);
                     elements[index].go_Lock.SetActive(true);
-                    if (PlayerData.Language == LanguageType.KOR)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[index].txt_Time.text = "\n스텝 Lv100";
                     else elements[index].txt_Time.text = "\nStep Lv100";
                 }
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Reward.text = "광고보고\n선물받기";
                     elements[index].txt_Name.text = "보석 20개";
@@ -151,11 +151,11 @@ public class PopUp_Gift : HidablePanel
                 {
                     elements[index].ConditionSetActive(true);
                     elements[index].go_Lock.SetActive(true);
-                    if (PlayerData.Language == LanguageType.KOR)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[index].txt_Time.text = "\n스텝 Lv200";
                     else elements[index].txt_Time.text = "\nStep Lv200";
                 }
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Reward.text = "광고보고\n선물받기";
                     elements[index].txt_Name.text = "보석 30개";
@@ -177,11 +177,11 @@ public class PopUp_Gift : HidablePanel
                 {
                     elements[index].ConditionSetActive(true);
                     elements[index].go_Lock.SetActive(true);
-                    if (PlayerData.Language == LanguageType.KOR)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[index].txt_Time.text = "\n스텝 Lv300";
                     else elements[index].txt_Time.text = "\nStep Lv300";
                 }
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Reward.text = "광고보고\n선물받기";
                     elements[index].txt_Name.text = "보석 40개";
@@ -203,11 +203,11 @@ public class PopUp_Gift : HidablePanel
                 {
                     elements[index].ConditionSetActive(true);
                     elements[index].go_Lock.SetActive(true);
-                    if (PlayerData.Language == LanguageType.KOR)
+                    if (PlayerData.Language == LanguageType.Korean)
                         elements[index].txt_Time.text = "\n스텝 Lv500";
                     else elements[index].txt_Time.text = "\nStep Lv500";
                 }
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                 {
                     elements[index].txt_Reward.text = "광고보고\n선물받기";
                     elements[index].txt_Name.text = "보석 50개";

@@ -46,7 +46,7 @@ public class PopUp_Quest : HidablePanel
             case 0:
                 // Each clear raises the target by 10. After 2 clears the target is Step Lv30.
                 demand = (PlayerData.Quest_ClearStepLevel + 1) * 10;
-                if(PlayerData.Language == LanguageType.KOR)
+                if(PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "스텝 Lv" + demand + " 달성";
                 else quests[index].txt_Explain.text = "Achieve Step Lv" + demand;
                 quests[index].txt_Reward.text = "20";
@@ -59,7 +59,7 @@ public class PopUp_Quest : HidablePanel
                 break;
             case 1:
                 demand = demandStarCreate;
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "별 창조 " + demand + "개";
                 else quests[index].txt_Explain.text = "Create " + demand + " stars";
                 quests[index].txt_Reward.text = "20";
@@ -70,7 +70,7 @@ public class PopUp_Quest : HidablePanel
                 break;
             case 2:
                 demand = demandStarEvolution;
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "행성 진화 " + demand + "개";
                 else quests[index].txt_Explain.text = "Planet evolution " + demand +"times";
                 quests[index].txt_Reward.text = "30";
@@ -83,13 +83,11 @@ public class PopUp_Quest : HidablePanel
                 // Each clear needs one more starsign. The reward grows by 10 for each clear: 20,
                 // then 30, then 40, and so on.
                 demand = PlayerData.Quest_ClearPetCollect + 1;
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "별자리 " + demand + "종 수집";
                 else quests[index].txt_Explain.text = "Collect " + demand + " starsigns";
-                // Shows the reward for the next claim, using the clear count before the claim.
-                // OnClickGetReward pays 20 plus 10 times the clear count after incrementing it, so
-                // it pays 10 more than this label says. For example, with 0 clears the label reads
-                // 20 and the claim pays 30.
+                // Shows the reward for the next claim, using the clear count before the claim, which
+                // is what OnClickGetReward pays.
                 quests[index].txt_Reward.text = (20 + PlayerData.Quest_ClearPetCollect * 10).ToString();
                 quests[index].txt_Progress.text = PlayerData.UnlockPetCount + "/" + demand;
                 quests[index].img_ProgressBar.fillAmount = (float)PlayerData.UnlockPetCount / demand;
@@ -98,7 +96,7 @@ public class PopUp_Quest : HidablePanel
                 break;
             case 4:
                 demand = PlayerData.Quest_ClearStarCollect + 5;
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "행성 " + demand + "종 수집";
                 else quests[index].txt_Explain.text = "Collect " + demand + " planets";
                 quests[index].txt_Reward.text = (20 + PlayerData.Quest_ClearStarCollect * 10).ToString();
@@ -110,7 +108,7 @@ public class PopUp_Quest : HidablePanel
                 else quests[index].go_Block.SetActive(true);
                 break;
             case 5:
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "하루에 한번 접속하기";
                 else quests[index].txt_Explain.text = "Visit once a day";
                 quests[index].txt_Reward.text = "10";
@@ -121,7 +119,7 @@ public class PopUp_Quest : HidablePanel
                 else quests[index].go_Block.SetActive(true);
                 break;
             case 6:
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "출석 연속 3일 하기";
                 else quests[index].txt_Explain.text = "Visit for 3 consecutive days";
                 quests[index].txt_Reward.text = "20";
@@ -131,7 +129,7 @@ public class PopUp_Quest : HidablePanel
                 else quests[index].go_Block.SetActive(true);
                 break;
             case 7:
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "출석 5일 하기";
                 else quests[index].txt_Explain.text = "Visit for 5 days";
                 quests[index].txt_Reward.text = "20";
@@ -141,7 +139,7 @@ public class PopUp_Quest : HidablePanel
                 else quests[index].go_Block.SetActive(true);
                 break;
             case 8:
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     quests[index].txt_Explain.text = "동영상 10회 보기";
                 else quests[index].txt_Explain.text = "Watch video 10 times";
                 quests[index].txt_Reward.text = "20";
@@ -205,8 +203,8 @@ public class PopUp_Quest : HidablePanel
             case 3:
                 if (PlayerData.UnlockPetCount >= PlayerData.Quest_ClearPetCollect + 1)
                 {
-                    PlayerData.Quest_ClearPetCollect += 1;
                     PlayerData.Jewel += 20 + PlayerData.Quest_ClearPetCollect * 10;
+                    PlayerData.Quest_ClearPetCollect += 1;
                     ElementSet(index);
                     MainUISystem.instance.Sfx_Button();
                 }
@@ -214,8 +212,8 @@ public class PopUp_Quest : HidablePanel
             case 4:
                 if (PlayerData.StarHighestTier + 1 >= PlayerData.Quest_ClearStarCollect + 5)
                 {
-                    PlayerData.Quest_ClearStarCollect += 1;
                     PlayerData.Jewel += 20 + PlayerData.Quest_ClearStarCollect * 10;
+                    PlayerData.Quest_ClearStarCollect += 1;
                     ElementSet(index);
                     MainUISystem.instance.Sfx_Button();
                 }

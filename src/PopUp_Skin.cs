@@ -57,7 +57,7 @@ public class PopUp_Skin : HidablePanel
             if (PlayerData.CurrentSelectedSkin == index)
             {
                 elements[index].img_Button.sprite = img_buttonSelect;
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     elements[index].txt_Purchase.text = "선택됨";
                 else elements[index].txt_Purchase.text = "Selected";
                 elements[index].txt_Cost.text = string.Empty;
@@ -67,7 +67,7 @@ public class PopUp_Skin : HidablePanel
             else
             {
                 elements[index].img_Button.sprite = img_buttonNormal;  
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     elements[index].txt_Purchase.text = "선택하기";
                 else elements[index].txt_Purchase.text = "Select";
                 elements[index].txt_Cost.text = string.Empty;
@@ -83,7 +83,7 @@ public class PopUp_Skin : HidablePanel
             {
                 elements[index].img_Icon.color = new Color(0f, 0f, 0f, 0.8f);
                 elements[index].ConditionSetActive(true);
-                if (PlayerData.Language == LanguageType.KOR)
+                if (PlayerData.Language == LanguageType.Korean)
                     elements[index].txt_Condition.text = "스텝 Lv." + demandLevel;
                 else elements[index].txt_Condition.text = "Step Lv." + demandLevel;
                 elements[index].go_Bonus.SetActive(false);
@@ -107,14 +107,14 @@ public class PopUp_Skin : HidablePanel
         {
             // Resets the previously selected button before CurrentSelectedSkin changes, while the
             // old index is still readable.
-            if (PlayerData.Language == LanguageType.KOR)
+            if (PlayerData.Language == LanguageType.Korean)
                 elements[PlayerData.CurrentSelectedSkin].txt_Purchase.text = "선택하기";
             else elements[PlayerData.CurrentSelectedSkin].txt_Purchase.text = "Select";
             elements[PlayerData.CurrentSelectedSkin].img_Button.sprite = img_buttonNormal;
 
             PlayerData.CurrentSelectedSkin = index;
 
-            if (PlayerData.Language == LanguageType.KOR)
+            if (PlayerData.Language == LanguageType.Korean)
                 elements[PlayerData.CurrentSelectedSkin].txt_Purchase.text = "선택됨";
             else elements[PlayerData.CurrentSelectedSkin].txt_Purchase.text = "Selected";
             elements[PlayerData.CurrentSelectedSkin].img_Button.sprite = img_buttonSelect;
@@ -135,6 +135,8 @@ public class PopUp_Skin : HidablePanel
             {
                 PlayerData.Jewel -= Get_Cost(index);
                 PlayerData.UnlockSkin(index);
+                PlayerData.HpTotal.Add(CalcBonusHp(index));
+                WalkingSystem.instance.RefreshTotal();
                 MainUISystem.instance.Sfx_Button();
             }
         }

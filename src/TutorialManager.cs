@@ -158,7 +158,7 @@ public class TutorialManager : MonoBehaviour
     private IEnumerator Routine0()
     {
         txt_tutorial.gameObject.SetActive(true);
-        if (PlayerData.Language == VerticalStarSettingInfo.LANGUAGE_KOREAN)
+        if (PlayerData.Language == LanguageType.Korean)
         {
             txt_tutorial.text = "탭해서 걸으세요";
         }
@@ -229,7 +229,7 @@ public class TutorialManager : MonoBehaviour
     private IEnumerator MessageRoutine()
     {
         txt_tutorial.gameObject.SetActive(true);
-        if (PlayerData.Language == VerticalStarSettingInfo.LANGUAGE_KOREAN)
+        if (PlayerData.Language == LanguageType.Korean)
         {
             txt_tutorial.text = "꿈의씨앗 2개를 모아서\n새로운 행성을 만들어보세요";
         }

@@ -104,7 +104,7 @@ public class WalkingStarManager : MonoBehaviour
 
         while (true)
         {
-            if (GameManager.instance.currentSceneView == GameManager.SceneView.Walking)
+            if (GameManager.instance.currentSceneView == CurrentSceneView.WalkingView)
             {
                 // After release the spin slows by about 20 percent per second until inertiaRate
                 // reaches 0.02, where it stays, so a small residual spin never stops.
