@@ -196,6 +196,7 @@ public class Host
     static string Format(object value) => value switch
     {
         null => "null",
+        UnityEngine.Object o when o == null => "null",
         string s => s,
         IEnumerable list => "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]",
         _ => value.ToString()

@@ -240,7 +240,13 @@ public static class SceneBuilder
     static object Blank(Type type, string name, Component owner, int depth)
     {
         if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || type.IsAbstract) return null;
-        if (type == typeof(GameObject)) return Create(name, owner.transform);
+        if (type == typeof(GameObject))
+        {
+            // Badges, locks, blockers and overlays start hidden; the scripts show them.
+            var blank = Create(name, owner.transform);
+            blank.SetActive(false);
+            return blank;
+        }
         if (!typeof(Component).IsAssignableFrom(type))
             return (UnityEngine.Object)Activator.CreateInstance(type);
         var go = Create(name, typeof(HidablePanel).IsAssignableFrom(type) ? panels : owner.transform);

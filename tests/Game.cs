@@ -23,6 +23,19 @@ public abstract class Game : IDisposable
         host = new Host(output);
     }
 
+    /// <summary>Stores a save before launch: key, value, key, value…</summary>
+    protected static void Save(params object[] pairs)
+    {
+        for (int i = 0; i < pairs.Length; i += 2) PlayerPrefs.SetInt((string)pairs[i], (int)pairs[i + 1]);
+    }
+
+    /// <summary>A save that is past the tutorial, plus the given keys.</summary>
+    protected static void SaveAfterTutorial(params object[] pairs)
+    {
+        Save("tuto", 3, "first", 0, "o_l", (int)LanguageType.English);
+        Save(pairs);
+    }
+
     /// <summary>Builds the scene and waits past the opening animation; start taps the intro.</summary>
     protected void Launch(bool start = true)
     {
@@ -55,6 +68,25 @@ public abstract class Game : IDisposable
         => Engine.Components.OfType<Text>().First(t => t.name == objectName).text;
 
     protected static string Message => GlobalMessageSystem.instance.txt_Message.text;
+
+    /// <summary>The HP total as a plain number.</summary>
+    protected static long Hp()
+    {
+        long value = 0;
+        for (int i = PlayerData.HpTotal.BiggistIndex; i >= 0; i--) value = value * 1000 + PlayerData.HpTotal.Values[i];
+        return value;
+    }
+
+    /// <summary>Index of each live planet on the merge board of that tier, in creation order.</summary>
+    protected static int[] StarsOfTier(int tier)
+        => Engine.Components.OfType<EvolutionStar>().Select((s, i) => (s, i)).Where(p => p.s.level == tier).Select(p => p.i).ToArray();
+
+    /// <summary>Drags one planet of the tier onto another, as a player merges them.</summary>
+    protected void Merge(int tier)
+    {
+        int[] stars = StarsOfTier(tier);
+        Run("drag EvolutionStar#" + stars[0] + " EvolutionStar#" + stars[1], "wait 0.1");
+    }
 
     public void Dispose()
     {

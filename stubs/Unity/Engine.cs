@@ -285,7 +285,7 @@ namespace UnityEngine
                     bool engineType = t.Assembly == typeof(Engine).Assembly;
                     var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly | (engineType ? BindingFlags.NonPublic : 0);
                     foreach (var field in t.GetFields(flags))
-                        if (!field.IsInitOnly) field.SetValue(copy, field.GetValue(component));
+                        if (engineType || !field.IsInitOnly) field.SetValue(copy, field.GetValue(component));
                 }
                 go.AttachComponent(copy);
             }
