@@ -81,9 +81,9 @@ namespace UnityEngine
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {
@@ -130,7 +130,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TransparencySortMode { Default, Perspective, Orthographic }
+    public enum TransparencySortMode { Default, Orthographic }
 
     /// <summary>Screen and world points are the same points in the stand-in.</summary>
     public class Camera : Behaviour
