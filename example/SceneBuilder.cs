@@ -56,7 +56,7 @@ public static class SceneBuilder
         var language = Add<LanguageManager>("LanguageManager", systems);
         language.btn_Ok = Many<Text>("btn_Ok", 3, language.transform);
 
-        Add<GoogleAdmobManager>("GoogleAdmobManager", systems).android_id = "rewarded-video";
+        Add<GoogleAdmobManager>("GoogleAdmobManager", systems);
         Add<IAPManager>("IAPManager", systems);
         Add<AdSystem>("AdSystem", systems);
         Add<AttendanceSystem>("AttendanceSystem", systems);

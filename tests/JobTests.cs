@@ -393,18 +393,29 @@ public class JobTests : Game
         Assert.False(real.gameObject.activeSelf);
         Assert.False(real.endPanel.gameObject.activeSelf);
 
-        Save("real_g", 1000, "real_s", 998);
+        Run("SkillSystem.OnClickPlayRealStep", "RealStepManager.goalSlider.value 1", "RealStepManager.OnClickGoalSet");
+        Assert.Equal(1000, PlayerPrefs.GetInt("real_g"));
+        Shake();
+        Run("RealStepManager.OnClickEndRealStep");
+        Assert.Equal("Your steps : 2\nSteps to Goal : 998\nGet healing power : 10", real.txt_End.text);
+
+        // Later the same day, two steps short of the goal.
+        Save("real_s", 998);
         Run("SkillSystem.OnClickPlayRealStep");
-        for (int i = 0; i < 30; i++)
-            Run("Input.acceleration " + (i % 2) + ",0,0", "wait 0.0333");
+        Shake();
         Assert.Equal("Today's steps\n1000", real.txt_StepCount.text);
         Assert.Equal(20, PlayerData.Jewel);
         Assert.True(real.rewardPanel.gameObject.activeSelf);
-        Assert.Equal(10, Hp());
-
+        Assert.Equal(20, Hp());
         Run("RealStepManager.OnClickEndRealStep");
-        Assert.Equal("Your steps : 2\nSteps to Goal : 0\nGet healing power : 10", real.txt_End.text);
         Assert.Equal(CurrentSceneView.WalkingView, GameManager.instance.currentSceneView);
+    }
+
+    /// <summary>Two steps' worth of shaking: the acceleration changes by a capped 0.15 each frame.</summary>
+    void Shake()
+    {
+        for (int i = 0; i < 30; i++)
+            Run("Input.acceleration " + (i % 2) + ",0,0", "wait 0.0333");
     }
 
     [Fact]
