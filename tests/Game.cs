@@ -54,14 +54,6 @@ public abstract class Game : IDisposable
         for (int i = 0; i < times; i++) host.Run(line);
     }
 
-    /// <summary>What the host prints for a field, property or method.</summary>
-    protected string Value(string line)
-    {
-        output.GetStringBuilder().Clear();
-        host.Run(line);
-        return output.ToString().Trim();
-    }
-
     protected static T Find<T>(int index = 0) => Engine.Components.OfType<T>().ElementAt(index);
 
     protected static string TextOf(string objectName)
