@@ -90,7 +90,7 @@ public class DebugGameManager : MonoBehaviour
     {
         // Doubles the base per-step value in place, so repeated presses compound the same way.
         PlayerData.st_HpPerStepOriginal.Mult(2);
-        WalkingSystem.instance.RefreshPerStep();
+        FormulaDerivator.Calc_ProcessedStep();
     }
     #region Camera debug
     public void OnClickCameraRotUp()

@@ -461,8 +461,9 @@ public class SkillSystem : MonoBehaviour
                 WalkingStarManager.instance.SpinStepEffectOff();
                 break;
             case SkillCategory.FeverStep:
-                // Fever has no stored coroutine to stop, so only its state is reset, and the
-                // charge is set to full so it can be used straight away.
+                // The charge is set to full so fever can be used straight away.
+                if (skillDurationRoutines[3] != null)
+                    StopCoroutine(skillDurationRoutines[3]);
                 img_FeverCool.fillAmount = 0;
                 img_FeverCool.gameObject.SetActive(false);
                 img_FeverDuration.fillAmount = 1;

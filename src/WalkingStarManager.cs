@@ -117,11 +117,10 @@ public class WalkingStarManager : MonoBehaviour
                         inertiaIsDecreasing = false;
                     }
                 }
-                // Subtracting a negative adds the inertia spin with the opposite sign to the orbit
-                // rotation below; the drag code subtracts directly with the same sign as its
-                // rotation.
-                accumulateRotationForSound -= -Time.deltaTime * inertiaRate * currentInertiaVector.x;
-                accumulateRotation -= -Time.deltaTime * inertiaRate * currentInertiaVector.x;
+                // The inertia spin is counted with the same sign as the orbit rotation below, as
+                // the drag code counts its rotation.
+                accumulateRotationForSound -= Time.deltaTime * inertiaRate * currentInertiaVector.x;
+                accumulateRotation -= Time.deltaTime * inertiaRate * currentInertiaVector.x;
 
                 orbit.Rotate(0, 0,
                     -Time.deltaTime * inertiaRate * currentInertiaVector.x, Space.Self);
@@ -300,7 +299,6 @@ public class WalkingStarManager : MonoBehaviour
             starMenu.elements[index].img_ProgressBar.fillAmount = 1;
             starMenu.elements[index].txt_Progress.text = timeInterval + "/" + timeInterval;
             stars[index].PlanetFullCharged();
-            planetProcesses[index] = 0;
             break;
         }
     }
@@ -320,6 +318,7 @@ public class WalkingStarManager : MonoBehaviour
             GameManager.perspectiveCamera.WorldToScreenPoint(planetPos));
         SoundManager.instance.PlayLowFrequencyFx(sfx_GetHp);
 
+        planetProcesses[index] = 0;
         StartCoroutine(StarHpCreateRoutine(index));
     }
     public void OnClickFullChargedPet(int index, Vector3 petPos)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -259,5 +260,55 @@ public class SaveAndSlipRules : Game
         Assert.Equal("30", quests[3].txt_Reward.text);
         Run("PopUp_Quest.OnClickGetReward 3", "PopUp_Quest.OnClickGetReward 4");
         Assert.Equal(70, PlayerData.Jewel);
+    }
+
+    [Fact]
+    public void FeverStartedAgainAfterTheAdRefreshLastsItsFullDuration()
+    {
+        SaveAfterTutorial("l_fs", 2, "cool_fv", 1999);
+        Launch();
+        Run("SkillSystem.OnClickFever", "wait 30", "SkillSystem.OnClickAd", "SkillSystem.OnClickFever", "wait 100");
+        Assert.True(SkillSystem.instance.IsFeverStepOn);
+        Run("wait 25");
+        Assert.False(SkillSystem.instance.IsFeverStepOn);
+    }
+
+    [Fact]
+    public void ADragWhileTheOrbitStillCoastsPaysItsSpins()
+    {
+        SaveAfterTutorial("es_ht", 1, "ul_star1", 1);
+        Launch();
+        Run("SkillSystem.OnClickSpinStep", "touch 0 1000", "wait 0.03", "touch 600 1000", "wait 0.03", "touch", "wait 9");
+        Run("touch 100 1000", "wait 0.03");
+        long hp = Hp();
+        for (int x = 400; x <= 7600; x += 300) Run("touch " + x + " 1000", "wait 0.03");
+        Assert.Equal(2 * 3, Hp() - hp);
+    }
+
+    [Fact]
+    public void APlanetFullAtQuitIsFullAfterTheRelaunchAndPaysItsCharge()
+    {
+        string save = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        PlayerPrefs.Load(save);
+        SaveAfterTutorial("es_ht", 2, "ul_star1", 1, "ul_star2", 1, "pp_2", 57);
+        Launch();
+        Run("wait 3.1", "quit");
+        Engine.Reset();
+        PlayerPrefs.Load(save);
+        File.Delete(save);
+        Launch();
+        Assert.Equal("60/60", Find<Menu_Star>().elements[2].txt_Progress.text);
+        Run("Planet#1.OnMouseDown");
+        Assert.Equal(2 * 60, Hp());
+    }
+
+    [Fact]
+    public void TheDebugPerStepButtonDoublesWhatATapPays()
+    {
+        SaveAfterTutorial();
+        Launch();
+        Run("DebugGameManager.OnClickTouchUp", "WalkingSystem.OnClickBg");
+        Assert.Equal("2", TextOf("txt_HpPerStep"));
+        Assert.Equal(2, Hp());
     }
 }
