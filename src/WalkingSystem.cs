@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// The walking screen: a tap walks one step and pays its HP, taps gather in a pool that turns into
@@ -32,8 +31,6 @@ public class WalkingSystem : MonoBehaviour
     /// Taps not yet turned into seeds, saved under "scfsc".
     /// </summary>
     int starCreateFromStepCount;
-
-    List<Animator> itemsOnTheRoad = new List<Animator>();
 
     Coroutine hpPerSecondRoutine;
     Coroutine autoCreateRoutine;
@@ -116,14 +113,11 @@ public class WalkingSystem : MonoBehaviour
     /// </summary>
     public void RegisterItem(GameObject item)
     {
-        Animator animator = item.GetComponent<Animator>();
-        itemsOnTheRoad.Add(animator);
-        animator.Play("OnRoad");
+        item.GetComponent<Animator>().Play("OnRoad");
     }
 
     public void DestroyItem(Animator item)
     {
-        itemsOnTheRoad.Remove(item);
         Destroy(item.gameObject);
     }
 
