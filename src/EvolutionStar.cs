@@ -111,6 +111,8 @@ public class EvolutionStar : MonoBehaviour {
 
     private void OnTriggerExit2D(Collider2D c) {
         if(c.tag == "CombinePlanet"){
+            // Entries destroyed by a merge elsewhere go first, so none is read below.
+            ListRefresh();
             // Matching by instance id removes only the first entry for that collider.
             int instanceID = c.gameObject.GetInstanceID();
             int i = 0;

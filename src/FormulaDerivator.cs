@@ -812,11 +812,11 @@ public class FormulaDerivator{
                     }
                     else if (nextLevel < 18)
                     {
-                        retVal = (nextLevel * 20) - 120;
+                        retVal = (nextLevel * 20) - 60;
                     }
                     else
                     {
-                        retVal = (nextLevel * 50) - 750;
+                        retVal = (nextLevel * 50) - 600;
                     }
                     break;
                 }
@@ -826,7 +826,7 @@ public class FormulaDerivator{
                     {
                         retVal = (nextLevel * 10) + 40;
                     }
-                    else if (nextLevel < 15)
+                    else if (nextLevel < 16)
                     {
                         retVal = (nextLevel * 20) - 20;
                     }

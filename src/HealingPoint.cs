@@ -34,16 +34,24 @@ public class HealingPoint
             if (hp == 0)
                 break;
         }
+
+        SetDegree();
     }
 
     /// <summary>
-    /// Keeps only two groups, so any lower groups of the source are lost.
+    /// Keeps only two groups, so any lower groups of the source are lost; the groups below them
+    /// are zero.
     /// </summary>
     public HealingPoint(SimpleHealingPoint hp)
     {
         biggistIndex = hp.biggistIndex;
-        values.Add(hp.smallValue);
+        for (int i = 0; i < biggistIndex - 1; i++)
+            values.Add(0);
+        if (biggistIndex > 0)
+            values.Add(hp.smallValue);
         values.Add(hp.bigValue);
+
+        SetDegree();
     }
 
     public HealingPoint(int[] arr)
@@ -247,13 +255,14 @@ public class HealingPoint
             int secondIndex = ((biggistIndex - 1) % 26);
 
             // Full Degree Check
-            if (firstIndex > 25)
+            if (firstIndex > 26)
             {
-                firstIndex = 25;
+                firstIndex = 26;
                 secondIndex = 25;
             }
 
-            char firstChar = Convert.ToChar(firstIndex + 65);
+            // firstIndex 1 is A, so index 27 gives AA
+            char firstChar = Convert.ToChar(firstIndex + 64);
             char secondChar = Convert.ToChar(secondIndex + 65);
 
             if (firstIndex > 0)

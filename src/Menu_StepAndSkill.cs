@@ -302,9 +302,9 @@ public class Menu_StepAndSkill : BottomMenu {
 		}
 
 		LevelUpCondition result = FormulaDerivator.CheckCondition_Skill ((SkillCategory)skillType, nextLevel);
-		// nextLevel == 1 unlocks whatever the condition check returned, so the first level skips
-		// every requirement.
-		if (result == LevelUpCondition.CanLvlUp || nextLevel == 1) {
+		// Unlocking (nextLevel == 1) is free, so only the gem check is skipped for it; the step
+		// level and planet requirements still hold.
+		if (result == LevelUpCondition.CanLvlUp || (nextLevel == 1 && result == LevelUpCondition.NotEnoughCost)) {
 			// Only levels above 1 cost jewels; unlocking is free.
 			if (nextLevel > 1) {
 				PlayerData.Jewel -= PlayerData.sk_Cost [skillType];

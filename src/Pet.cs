@@ -13,6 +13,7 @@ public class Pet : MonoBehaviour
     SpriteRenderer petSprite;
     Animator animator;
     Coroutine blinkingRoutine;
+    Coroutine appearanceRoutine;
 
     bool isCharged = false;
 
@@ -43,6 +44,7 @@ public class Pet : MonoBehaviour
         petSprite.gameObject.SetActive(false);
 
         StartCoroutine(HealingPointRoutine());
+        if (appearanceRoutine != null) StopCoroutine(appearanceRoutine);
         if (blinkingRoutine != null) StopCoroutine(blinkingRoutine);
     }
 
@@ -54,7 +56,7 @@ public class Pet : MonoBehaviour
 
         // Started here rather than inside the loop so the charge flag is already set while the
         // sprite fades in.
-        StartCoroutine(SpriteAppearanceRoutine());
+        appearanceRoutine = StartCoroutine(SpriteAppearanceRoutine());
     }
 
     IEnumerator SpriteAppearanceRoutine()

@@ -9,12 +9,14 @@ public class Planet : MonoBehaviour
     private bool isCharged;
 
     /// <summary>
-    /// Both effects start off each time the planet is enabled, whatever state it was in before.
+    /// Both effects start off each time the planet is enabled; a charged planet shows its charge
+    /// again.
     /// </summary>
     void OnEnable()
     {
         childParticle.Stop();
         parentParticle.Stop();
+        if (isCharged) parentParticle.Play();
     }
 
     public void PlanetFullCharged()

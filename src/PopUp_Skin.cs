@@ -90,6 +90,7 @@ public class PopUp_Skin : HidablePanel
             }
             else
             {
+                elements[index].img_Icon.color = Color.white;
                 elements[index].ConditionSetActive(false);
                 elements[index].txt_Purchase.text = string.Empty;
                 elements[index].txt_Cost.text = Get_Cost(index).ToString();

@@ -268,9 +268,9 @@ public class RunningSystem : MonoBehaviour
                 Destroy(objects[0].gameObject);
                 objects.RemoveAt(0);
             }
-            // roadSpeed starts at 2, so this exits the easy phase after the first spawn. From then
-            // on, spawns use the harder pattern and twice the rate.
-            if (roadSpeed > 1.5f)
+            // roadSpeed starts at 2 and gains 0.2 every 5 s, so the easy phase ends with the first
+            // spawn after 15 s. From then on, spawns use the harder pattern and twice the rate.
+            if (roadSpeed > 2.5f)
             {
                 break;
             }

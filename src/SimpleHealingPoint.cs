@@ -107,6 +107,12 @@ public class SimpleHealingPoint {
 			if (smallValue < 0) {
 				--bigValue;
 				smallValue = 999;
+				if (bigValue == 0) {
+					bigValue = smallValue;
+					smallValue = 0;
+					--biggistIndex;
+					SetDegree();
+				}
 			}
 		}
 	}
@@ -139,17 +145,18 @@ public class SimpleHealingPoint {
 					smallValue += 1000;
 				}
 			}
-			if (bigValue == 0) { // 0이면 밑에특 끌어내리기
+			if (bigValue == 0 && biggistIndex > 0) { // 0이면 밑에특 끌어내리기
 				bigValue = smallValue;
 				smallValue = 0;
 				--biggistIndex;
 				// For a one-unit-smaller subtrahend its smallValue was never taken, so it is
-				// borrowed here after shifting down.
-				if (isOne) { // 너무 빼서 한 번 더 빌려오기
+				// borrowed here after shifting down, when it has one.
+				if (isOne && other.smallValue > 0) { // 너무 빼서 한 번 더 빌려오기
 					--bigValue;
 					smallValue = 1000 - other.smallValue;
 					if (bigValue == 0) {
 						bigValue = smallValue;
+						smallValue = 0;
 						--biggistIndex;
 					}
 				}
@@ -205,15 +212,15 @@ public class SimpleHealingPoint {
 	void SetDegree() {
 		degree = string.Empty;
 		if (biggistIndex != 0) {
-			// Index 1..26 map to A..Z, 27 upward to two letters like BA; beyond ZZ the suffix
+			// Index 1..26 map to A..Z, 27 upward to two letters from AA; beyond ZZ the suffix
 			// stays ZZ.
 			int big = (biggistIndex - 1) / 26;
 			int small = (biggistIndex - 1) % 26;
-			if (big > 25) {
-				big = 25;
+			if (big > 26) {
+				big = 26;
 				small = 25;
 			}
-			char bigChar = System.Convert.ToChar(big + 65);
+			char bigChar = System.Convert.ToChar(big + 64);
 			char smallChar = System.Convert.ToChar(small + 65);
 			if (big > 0) {
 				degree += bigChar;

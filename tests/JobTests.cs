@@ -249,6 +249,9 @@ public class JobTests : Game
         Assert.Equal("Lv.2", menu.step.txt_Level.text);
 
         Run("Menu_StepAndSkill.OnClickLevelUpSkill 3");
+        Assert.Equal(0, PlayerData.Lvl_FeverStep);
+        Assert.Equal("\nStep Lv.10", menu.skills[3].txt_Condition.text);
+        Run("PlayerData.Lvl_Step 10", "Menu_StepAndSkill.OnClickLevelUpSkill 3");
         Assert.Equal(1, PlayerData.Lvl_FeverStep);
         Assert.False(SkillSystem.instance.lock_FeverStep.activeSelf);
         Run("Menu_StepAndSkill.OnClickLevelUpSkill 3");
@@ -285,9 +288,11 @@ public class JobTests : Game
     [Fact]
     public void J12_StarEnhancementsWithGems()
     {
-        SaveAfterTutorial();
+        SaveAfterTutorial("l_hsc", 8, "l_de", 17, "l_te", 14);
         Launch();
         Run("MainUISystem.OnClickBottomMenu 3", "Menu_Enhance.OnClickLevelUp 1");
+        var enhance = Find<Menu_Enhance>().elements;
+        Assert.Equal(new[] { "\nStep Lv.120", "\nStep Lv.300", "\nStep Lv.280" }, enhance.Skip(4).Take(3).Select(e => e.txt_Condition.text));
         Assert.Equal(1, PlayerData.Lvl_MaxStarInWalking);
         Assert.Equal("You need more gems", Message);
 
@@ -295,7 +300,7 @@ public class JobTests : Game
         Assert.Equal(10, PlayerData.Jewel);
         Assert.Equal("0 / 6", TextOf("txt_Star"));
         Assert.Equal("0 / 6", EvolutionSystem.instance.txt_StoredStar.text);
-        Assert.Equal("6", Find<Menu_Enhance>().elements[2].txt_Amount.text);
+        Assert.Equal("6", enhance[2].txt_Amount.text);
     }
 
     [Fact]
@@ -367,14 +372,16 @@ public class JobTests : Game
         Run("RunningSystem.OnDownLeft", "RunningSystem.OnDownLeft");
         Assert.Equal(-2.7f, character.transform.position.x, 3);
 
-        Run("wait 20");
+        Run("wait 4");
+        Assert.Equal("2M", RunningSystem.instance.txt_CurrentMeter.text);
+        Run("wait 16");
         Assert.True(RunningSystem.instance.gameOverPanel.gameObject.activeSelf);
-        Assert.Equal("25", RunningSystem.instance.txt_ResultHeart.text);
+        Assert.Equal("10", RunningSystem.instance.txt_ResultHeart.text);
         Assert.Equal("1", RunningSystem.instance.txt_ResultJewel.text);
-        Assert.Equal(13, PlayerPrefs.GetInt("r_best"));
+        Assert.Equal(8, PlayerPrefs.GetInt("r_best"));
 
         Run("RunningSystem.OnClickExit");
-        Assert.Equal(25, Hp());
+        Assert.Equal(10, Hp());
         Assert.Equal(1, PlayerData.Jewel);
         Assert.Equal(CurrentSceneView.WalkingView, GameManager.instance.currentSceneView);
         Run("SkillSystem.OnClickPlayRunningStep");

@@ -43,7 +43,11 @@ public class HealingPointRules
 
         Assert.Equal("5", new HealingPoint(5).ToString());
         Assert.Equal("5.1Z", Group(26).ToString());
-        Assert.Equal("5.1BA", Group(27).ToString());
+        Assert.Equal("5.1AA", Group(27).ToString());
+
+        Assert.Equal("1.2B", new HealingPoint(1234567).ToString());
+        Assert.Equal("5.1B", new HealingPoint(new SimpleHealingPoint(2, 5, 123)).ToString());
+        Assert.Equal("7", new HealingPoint(new SimpleHealingPoint(0, 7, 0)).ToString());
     }
 
     static HealingPoint Group(int index)
@@ -75,6 +79,15 @@ public class HealingPointRules
         var borrow = new SimpleHealingPoint(1, 2, 100);
         borrow.SubtractWithoutCheck(new SimpleHealingPoint(1, 1, 500));
         Assert.Equal("600", borrow.ToString());
+        var whole = new SimpleHealingPoint(0, 8, 0);
+        whole.MinusPOT(3);
+        Assert.Equal((0, 0, 0), (whole.biggistIndex, whole.bigValue, whole.smallValue));
+        var unitDown = new SimpleHealingPoint(1, 1, 5);
+        unitDown.MinusPOT(3);
+        Assert.Equal((0, 997, 0), (unitDown.biggistIndex, unitDown.bigValue, unitDown.smallValue));
+        var oneA = new SimpleHealingPoint(1, 1, 0);
+        oneA.MinusOne();
+        Assert.Equal((0, 999, 0), (oneA.biggistIndex, oneA.bigValue, oneA.smallValue));
 
         Assert.Equal("8.1B", new SimpleHealingPoint(23).ToString());
         var same = new SimpleHealingPoint(1, 12, 345);
