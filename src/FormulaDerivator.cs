@@ -7,7 +7,7 @@ public class FormulaDerivator{
     #region Variable
 
     //common
-    public static int[] StarEnhanceMaxLvl = new int[8];
+    public static int[] StarEnhanceMaxLvl = new int[Menu_Enhance.elementCount];
     public static int[] SkillMaxLvl = new int[6];
 
     #endregion
@@ -180,7 +180,7 @@ public class FormulaDerivator{
         SimpleHealingPoint hp = new SimpleHealingPoint(0, 0, 0);
 
         // Sums the stored per-second values of the 12 pets, counting only those at level above 0.
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < PlayerData.petVarietyCount; i++)
         {
             if (PlayerData.GetPetLevel(i) > 0)
             {
@@ -212,7 +212,7 @@ public class FormulaDerivator{
 
     public static void CalcAll_StarEnhance()
     {
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Menu_Enhance.elementCount; i++)
         {
             Calc_StarEnhance((StarEnhanceCategory)i);
         }

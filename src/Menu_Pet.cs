@@ -8,8 +8,8 @@ using System.Collections;
 public class Menu_Pet : BottomMenu {
 
 
-	public Element_Pet[] elements = new Element_Pet[12];
-	public Pet[] pets = new Pet[12];
+	public Element_Pet[] elements = new Element_Pet[PlayerData.petVarietyCount];
+	public Pet[] pets = new Pet[PlayerData.petVarietyCount];
 	public Image iconEffect;
 
 	public NewAction newActionPanel;
@@ -24,7 +24,7 @@ public class Menu_Pet : BottomMenu {
 	/// </summary>
 	public override void Init()
 	{
-		for (int i = 0; i < 12; i++) {
+		for (int i = 0; i < PlayerData.petVarietyCount; i++) {
 			if (PlayerData.GetPetLevel (i) > 0) {
 				pets [i].gameObject.SetActive (true);
 				pets [i].Active ();
@@ -42,7 +42,7 @@ public class Menu_Pet : BottomMenu {
 	}
 
 	public void AllElementSet(){
-		for (int i = 0; i < 12; i++) {
+		for (int i = 0; i < PlayerData.petVarietyCount; i++) {
 			EachElementSet (i);
 		}
 	}

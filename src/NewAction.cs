@@ -11,8 +11,8 @@ public class NewAction : HidablePanel
 
     public Transform objParent;
 
-    public Sprite[] petImages = new Sprite[12];
-    public Sprite[] petBgImages = new Sprite[12];
+    public Sprite[] petImages = new Sprite[PlayerData.petVarietyCount];
+    public Sprite[] petBgImages = new Sprite[PlayerData.petVarietyCount];
     /// <summary>
     /// Sized by PlayerData.combineStarVariarity so planet indexes line up with planetName rows.
     /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 public class PetOrbital : MonoBehaviour
 {
     #pragma warning disable
-    public Transform[] pets = new Transform[12];   // 회전시키고싶은 펫목록 할당
+    public Transform[] pets = new Transform[PlayerData.petVarietyCount];   // 회전시키고싶은 펫목록 할당
     #pragma warning restore
 
     void Update()

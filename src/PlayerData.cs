@@ -7,7 +7,7 @@ public class PlayerData
     private static int createdStarsInWalking = 0;
     public static readonly int combineStarVariarity = 30;
     private static int starHighestTier = 0;//기본으로 0은 반드시 있어야 함. 별이 생길 시 1로 변함
-    private static int[] storedStars = new int[30];
+    private static int[] storedStars = new int[combineStarVariarity];
     private static int[] lvl_Stars = new int[combineStarVariarity];//별의 레벨 0~   1을 0으로 두는 이유는 1강을 4번했을 시 그 단계별의 강화세팅을 하기위함
     private static int[] unlockLvl_Stars = new int[combineStarVariarity];//기본별은 1이고 나머지는 -1  1이면 해금 기점이 0이 되기 때문에 1로잡음
     public static SimpleHealingPoint[] cost_Stars = new SimpleHealingPoint[combineStarVariarity];//다음레벨업 비용
@@ -37,8 +37,8 @@ public class PlayerData
     public static int[] sk_Cost = new int[6];
     public static int[] sk_NeedLevel = new int[6];
 
-    public static int[] se_Cost = new int[8];
-    public static int[] se_NeedLevel = new int[8];
+    public static int[] se_Cost = new int[Menu_Enhance.elementCount];
+    public static int[] se_NeedLevel = new int[Menu_Enhance.elementCount];
 
     //peet
     public static SimpleHealingPoint[] pet_HpPerSecond = new SimpleHealingPoint[petVarietyCount];
