@@ -77,7 +77,7 @@ public class EvolutionStar : MonoBehaviour {
                     EvolutionSystem.instance.starPrefabs[level + evoDegree], 
                     (transform.position + collisionList[i].transform.position) / 2f, 
                     Quaternion.identity
-                ) as GameObject;
+                );
                 star.transform.parent = transform.parent;
                 star.GetComponent<Animator>().Play("Bounce");
 

@@ -71,10 +71,10 @@ public class EvolutionSystem: MonoBehaviour {
 
     public void RefreshStarTextAndButton(){
         // update widget
-        img_WalkingDreamFrag.fillAmount = (float)PlayerData.CreatedStarsInWalking / (float)PlayerData.se_MaxStarInWalking;
+        img_WalkingDreamFrag.fillAmount = (float)PlayerData.CreatedStarsInWalking / PlayerData.se_MaxStarInWalking;
         txt_WalkingDreamFrag.text = PlayerData.CreatedStarsInWalking + " / " + PlayerData.se_MaxStarInWalking;
 
-        img_StoredStar.fillAmount = (float)PlayerData.GetStoredStarCount() / (float)PlayerData.se_MaxStarInEvolution;
+        img_StoredStar.fillAmount = (float)PlayerData.GetStoredStarCount() / PlayerData.se_MaxStarInEvolution;
         txt_StoredStar.text = PlayerData.GetStoredStarCount() + " / " + PlayerData.se_MaxStarInEvolution;
         
         // change button sprite
@@ -198,7 +198,7 @@ public class EvolutionSystem: MonoBehaviour {
     IEnumerator StarCreateShowRoutine(int tier, int index){
         yield return new WaitForSeconds(0.05f * index);
         Vector3 targetPos = GetRandomPos();
-        GameObject go = Instantiate(starPrefabs[tier], starPool) as GameObject;
+        GameObject go = Instantiate(starPrefabs[tier], starPool);
         EvolutionStar goScript = go.GetComponent<EvolutionStar>();      // 由于实例化的天体有可能被销毁，因此直接操作transform可能会报错，要检测是否happen
         go.transform.localRotation = Quaternion.identity;
         go.transform.localPosition = new Vector3(0, 1.3f, 0);
@@ -218,7 +218,7 @@ public class EvolutionSystem: MonoBehaviour {
 
     private void StarCreateWithOutShow(int tier, int count){
         for(int i = 0; i < count; i++){
-            GameObject star = Instantiate(starPrefabs[tier], starPool) as GameObject;
+            GameObject star = Instantiate(starPrefabs[tier], starPool);
             star.transform.localRotation = Quaternion.identity;
             star.transform.localPosition = GetRandomPos();
         }
@@ -226,7 +226,7 @@ public class EvolutionSystem: MonoBehaviour {
 
     private void StarCreateWithSort(int tier, int count){
         for(int i = 0; i < count; i++){
-            GameObject star = Instantiate(starPrefabs[tier], starPool) as GameObject;
+            GameObject star = Instantiate(starPrefabs[tier], starPool);
             star.transform.localRotation = Quaternion.identity;
             star.transform.localPosition = GetSortedPos(sortPlanetCount);
             sortPlanetCount ++;
@@ -307,7 +307,7 @@ public class EvolutionSystem: MonoBehaviour {
     public Transform StarCreateTutorial(){
         int count = PlayerData.StarCreatePermission(0,1);
         PlayerData.CreatedStarsInWalking -= count;
-        GameObject go = Instantiate(starPrefabs[0], starPool) as GameObject;
+        GameObject go = Instantiate(starPrefabs[0], starPool);
         StartCoroutine(TutorialCreateRoutine(go));
         return go.transform;
     }

@@ -194,8 +194,8 @@ public class RealStepManager : HidablePanel
 
         // The fill is current / goal. The goal is non-zero on every path that reaches here,
         // because of the check in OnClickStartRealStep and the slider in OnClickGoalSet.
-        progressCurrent.fillAmount = (float)currentStepCount / (float)goalStepCount;
-        progressRecent.fillAmount = (float)recentStepCount / (float)goalStepCount;
+        progressCurrent.fillAmount = (float)currentStepCount / goalStepCount;
+        progressRecent.fillAmount = (float)recentStepCount / goalStepCount;
         if (recentStepCount == 0)
         {
             recentPoint.gameObject.SetActive(false);
@@ -255,7 +255,7 @@ public class RealStepManager : HidablePanel
         PlayerPrefs.SetInt("real_s", currentStepCount);
         PlayerPrefs.Save();
 
-        progressCurrent.fillAmount = (float)currentStepCount / (float)goalStepCount;
+        progressCurrent.fillAmount = (float)currentStepCount / goalStepCount;
         // progressCurrent can go above 1 once the goal is passed, so the character moves past x =
         // 290.
         character.anchoredPosition = new Vector2(-290f + 580f * progressCurrent.fillAmount, character.anchoredPosition.y);

@@ -162,7 +162,7 @@ public class SkillSystem : MonoBehaviour
             img_FeverCool.gameObject.SetActive(true);
             // Overlay shows the fraction still to charge: with need 100 and 25 taps stored, fill
             // is 0.75.
-            img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / (float)PlayerData.sk_FeverNeedTouch;
+            img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / PlayerData.sk_FeverNeedTouch;
         }
         // 스타플라워 스텝이 활성 상태다
         if (duration_StarFlowerStep > 0)
@@ -535,7 +535,7 @@ public class SkillSystem : MonoBehaviour
         // the minute-based skills below.
         while (duration_SpinStep < PlayerData.sk_SpinStepDuration)
         {
-            img_SpinStepDuration.fillAmount = (float)duration_SpinStep/(float)PlayerData.sk_SpinStepDuration;
+            img_SpinStepDuration.fillAmount = (float)duration_SpinStep/PlayerData.sk_SpinStepDuration;
             yield return new WaitForSeconds(1.0f);
             duration_SpinStep++;
         }
@@ -567,7 +567,7 @@ public class SkillSystem : MonoBehaviour
 
         while (duration_Fever < PlayerData.sk_FeverDuration * 60)
         {
-            img_FeverDuration.fillAmount = (float)duration_Fever / (float)(PlayerData.sk_FeverDuration * 60);
+            img_FeverDuration.fillAmount = (float)duration_Fever / (PlayerData.sk_FeverDuration * 60);
             yield return new WaitForSeconds(1.0f);
             duration_Fever++;
         }
@@ -598,7 +598,7 @@ public class SkillSystem : MonoBehaviour
         
         while (duration_StarFlowerStep < PlayerData.sk_StarFlowerDuration * 60)
         {
-            img_StarFlowerDuration.fillAmount = (float)duration_StarFlowerStep / (float)(PlayerData.sk_StarFlowerDuration * 60);
+            img_StarFlowerDuration.fillAmount = (float)duration_StarFlowerStep / (PlayerData.sk_StarFlowerDuration * 60);
             // HP is granted once per outer pass, at its start, so a pass that runs longer than one
             // second delays the next grant.
             PlayerData.HpTotal.Add(PlayerData.sk_StarFlowerHpPerSecond);
@@ -648,7 +648,7 @@ public class SkillSystem : MonoBehaviour
         
         while (duration_PowerStep < PlayerData.sk_PowerStepDuration * 60)
         {
-            img_PowerStepDuration.fillAmount = (float)duration_PowerStep / (float)(PlayerData.sk_PowerStepDuration * 60);
+            img_PowerStepDuration.fillAmount = (float)duration_PowerStep / (PlayerData.sk_PowerStepDuration * 60);
             yield return new WaitForSeconds(1.0f);
             duration_PowerStep++;
         }
@@ -689,7 +689,7 @@ public class SkillSystem : MonoBehaviour
         
         while (true)
         {
-            img_SpinStepCool.fillAmount = (float)remainCoolTime_SpinStep / (float)PlayerData.sk_SpinStepCoolTime;
+            img_SpinStepCool.fillAmount = (float)remainCoolTime_SpinStep / PlayerData.sk_SpinStepCoolTime;
             yield return new WaitForSeconds(1.0f);
             
             // Decrement happens after the wait, so a saved cooldown of N takes N seconds, and
@@ -714,7 +714,7 @@ public class SkillSystem : MonoBehaviour
         {
             accumulateStep += amount;
             txt_FeverContidion.text = accumulateStep + "/" + PlayerData.sk_FeverNeedTouch;
-            img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / (float)PlayerData.sk_FeverNeedTouch;
+            img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / PlayerData.sk_FeverNeedTouch;
 
             if (accumulateStep >= PlayerData.sk_FeverNeedTouch)
             {
@@ -730,7 +730,7 @@ public class SkillSystem : MonoBehaviour
         
         while (true)
         {
-            img_StarFlowerCool.fillAmount = (float)remainCoolTime_StarFlowerStep / (float)(PlayerData.sk_StarFlowerCooltime * 60);
+            img_StarFlowerCool.fillAmount = (float)remainCoolTime_StarFlowerStep / (PlayerData.sk_StarFlowerCooltime * 60);
             yield return new WaitForSeconds(1.0f);
             
             remainCoolTime_StarFlowerStep-=1;
@@ -749,7 +749,7 @@ public class SkillSystem : MonoBehaviour
         
         while (true)
         {
-            img_PowerStepCool.fillAmount = (float)remainCoolTime_PowerStep / (float)(PlayerData.sk_PowerStepCooltime * 60);
+            img_PowerStepCool.fillAmount = (float)remainCoolTime_PowerStep / (PlayerData.sk_PowerStepCooltime * 60);
             yield return new WaitForSeconds(1.0f);
             
             remainCoolTime_PowerStep--;
@@ -829,7 +829,7 @@ public class SkillSystem : MonoBehaviour
                 if (isSpinStepOn == false)
                 {
                     remainCoolTime_SpinStep -= decreaseAmount;
-                    img_SpinStepCool.fillAmount = (float)remainCoolTime_SpinStep / (float)PlayerData.sk_SpinStepCoolTime;
+                    img_SpinStepCool.fillAmount = (float)remainCoolTime_SpinStep / PlayerData.sk_SpinStepCoolTime;
                 }
                 break;
             case SkillCategory.StarFlowerStep:
@@ -837,7 +837,7 @@ public class SkillSystem : MonoBehaviour
                 if (isStarFlowerStepOn == false)
                 {
                     remainCoolTime_StarFlowerStep -= decreaseAmount;
-                    img_StarFlowerCool.fillAmount = (float)remainCoolTime_StarFlowerStep / (float)(PlayerData.sk_StarFlowerCooltime * 60);
+                    img_StarFlowerCool.fillAmount = (float)remainCoolTime_StarFlowerStep / (PlayerData.sk_StarFlowerCooltime * 60);
                 }
                 break;
             case SkillCategory.PowerStep:
@@ -845,7 +845,7 @@ public class SkillSystem : MonoBehaviour
                 if (isFireFlowerStepOn == false)
                 {
                     remainCoolTime_PowerStep -= decreaseAmount;
-                    img_PowerStepCool.fillAmount = (float)remainCoolTime_PowerStep / (float)(PlayerData.sk_PowerStepCooltime * 60);
+                    img_PowerStepCool.fillAmount = (float)remainCoolTime_PowerStep / (PlayerData.sk_PowerStepCooltime * 60);
                 }
                 break;
             case SkillCategory.FeverStep:
@@ -853,7 +853,7 @@ public class SkillSystem : MonoBehaviour
                 // decreaseAmount.
                 if (isFeverStepOn == false )
                 {
-                    img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / (float)PlayerData.sk_FeverNeedTouch;
+                    img_FeverCool.fillAmount = (float)(PlayerData.sk_FeverNeedTouch-accumulateStep) / PlayerData.sk_FeverNeedTouch;
                     if (accumulateStep >= PlayerData.sk_FeverNeedTouch)
                     {
                         accumulateStep = PlayerData.sk_FeverNeedTouch;

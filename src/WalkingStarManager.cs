@@ -291,7 +291,7 @@ public class WalkingStarManager : MonoBehaviour
             while (planetProcesses[index] < timeInterval)
             {
                 starMenu.elements[index].img_ProgressBar.fillAmount =
-                    (float)planetProcesses[index] / (float)timeInterval;
+                    (float)planetProcesses[index] / timeInterval;
                 starMenu.elements[index].txt_Progress.text = planetProcesses[index] + "/" + timeInterval;
                 yield return new WaitForSeconds(1);
                 planetProcesses[index] += 1;
