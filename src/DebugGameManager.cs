@@ -54,9 +54,9 @@ public class DebugGameManager : MonoBehaviour
     public void OnClickHpUp2()
     {
         // Clone before multiplying so the per-step base value itself is not scaled by 1000.
-        SimpleHealingPoint temp = PlayerData.st_HpPerStepOriginal.Clone();
-        temp.Mult(1000);
-        PlayerData.HpTotal.Add(temp);
+        SimpleHealingPoint hp = PlayerData.st_HpPerStepOriginal.Clone();
+        hp.Mult(1000);
+        PlayerData.HpTotal.Add(hp);
         PlayerData.SaveTotal();
         WalkingSystem.instance.RefreshTotal();
     }

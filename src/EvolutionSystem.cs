@@ -335,11 +335,11 @@ public class EvolutionSystem: MonoBehaviour {
         int sumTier = (1 + highest) * highest / 2;
         int r = UnityEngine.Random.Range(0, sumTier);
         
-        int temp = 0;
+        int sigmaSumAccumulation = 0;
         int targetTier = 1;
         for(int i = 0 ; i < highest; ++ i){
-            temp += i + 1;
-            if(r < temp){
+            sigmaSumAccumulation += i + 1;
+            if(r < sigmaSumAccumulation){
                 targetTier = highest - i;
                 break;
             }

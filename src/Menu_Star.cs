@@ -63,13 +63,13 @@ public class Menu_Star : BottomMenu {
 		SimpleHealingPoint power = PlayerData.GetStarPower (index).Clone ();
 		// The value line shows power over index * 30 seconds, e.g. planet 3 shows power x90 per 90
 		// sec.
-		int temp = index * 30;
-		power.Mult (temp);
+		int timeInterval = index * 30;
+		power.Mult (timeInterval);
 
 		if (PlayerData.Language == LanguageType.Korean) {
-			elements [index].txt_Value.text = power.ToString () + " / " + temp.ToString () + "초";
+			elements [index].txt_Value.text = power.ToString () + " / " + timeInterval.ToString () + "초";
 		} else {
-			elements [index].txt_Value.text = power.ToString () + " / " + temp.ToString () + "sec";
+			elements [index].txt_Value.text = power.ToString () + " / " + timeInterval.ToString () + "sec";
 		}
 
 		elements [index].txt_Name.text = LanguageManager.planetName [index, (int)PlayerData.Language];

@@ -260,14 +260,12 @@ public class Menu_Store : BottomMenu {
 			if(remainCoolTimeJewel <= 0){
 				// The reward and the cooldown come only through the callback, so a press with no
 				// ad completed changes nothing.
-				GiveReward reward1 = new GiveReward (RewardCallback_Jewel);
-				AdSystem.ShowAd (reward1);
+				AdSystem.ShowAd (RewardCallback_Jewel);
 			}
 			break;
 		case 2:
 			if (remainCoolTimeHp <= 0) {
-				GiveReward reward2 = new GiveReward (RewardCallback_Heart);
-				AdSystem.ShowAd (reward2);
+				AdSystem.ShowAd (RewardCallback_Heart);
 			}
 			break;
 		case 3:

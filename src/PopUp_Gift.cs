@@ -276,20 +276,16 @@ public class PopUp_Gift : HidablePanel
                 case 1:
                     // The reward callback is passed to AdSystem.ShowAd. The gems and the new
                     // cooldown depend entirely on that callback being invoked.
-                    GiveReward rw1 = new GiveReward(RewardCallback_20);
-                    AdSystem.ShowAd(rw1);
+                    AdSystem.ShowAd(RewardCallback_20);
                     break;
                 case 2:
-                    GiveReward rw2 = new GiveReward(RewardCallback_30);
-                    AdSystem.ShowAd(rw2);
+                    AdSystem.ShowAd(RewardCallback_30);
                     break;
                 case 3:
-                    GiveReward rw3 = new GiveReward(RewardCallback_40);
-                    AdSystem.ShowAd(rw3);
+                    AdSystem.ShowAd(RewardCallback_40);
                     break;
                 case 4:
-                    GiveReward rw4 = new GiveReward(RewardCallback_50);
-                    AdSystem.ShowAd(rw4);
+                    AdSystem.ShowAd(RewardCallback_50);
                     break;
                 default:
                     Debug.LogError("Something wrong");
